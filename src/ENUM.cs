@@ -1,0 +1,8 @@
+public class ENUM
+{
+	public enum SAEB
+	{
+		SAEB_STOP,
+		SAEB_PINGPONG
+	}
+}
