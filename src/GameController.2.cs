@@ -263,6 +263,7 @@ public partial class GameController : MonoBehaviour
 		if (x.m_value < y.m_value) return 1;
 		if (x.m_value > y.m_value) return -1;
 		if (x.dst.j < y.dst.j) return -1;
+		if (x.dst.j > y.dst.j) return 1;
 		if (x.dst.i > y.dst.i) return -1;
 		if (x.dst.i < y.dst.i) return 1;
 		return 0;

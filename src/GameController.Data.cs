@@ -25,7 +25,6 @@ public partial class GameController : MonoBehaviour
 
 	internal void LoadGame()
 	{
-		flowerbox = new int[REGULARFLOWERS];
 		if (!File.Exists(fileManager.savepath))
 		{
 			musicon = sfxon = true;

@@ -125,6 +125,7 @@ public partial class GameController : MonoBehaviour
         // Sized NUMLEVELS + 1 so a level number up to NUMLEVELS can be used directly as an index.
         levelstars = new int[NUMLEVELS + 1];
         levelscores = new int[NUMLEVELS + 1];
+        flowerbox = new int[REGULARFLOWERS];
         LoadGame();
 
         BOARDBGRELPOS = new Vector3[12] { new Vector3(-FIELDW/2, FIELDH/2), new Vector3(FIELDW/2, FIELDH/2), new Vector3(-FIELDW/2, -FIELDH/2),
@@ -204,7 +205,6 @@ public partial class GameController : MonoBehaviour
         dspCobwebs = new DKSprite[BOARDHF, BOARDWF];
         dspPluses = new DKSprite[BOARDHF, BOARDWF];
 
-        flowerbox = new int[REGULARFLOWERS];
         dspFlowerBox = new DKSprite[REGULARFLOWERS];
         dspFlowerSticker = new DKSprite[REGULARFLOWERS];
         dspPopUpCollected = new DKSprite[REGULARFLOWERS];

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine (objects, frame loop).
+// Stand-in for Unity's UnityEngine (core).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,7 +18,7 @@ public class Object
 	}
 	public static T[] FindObjectsOfType<T>() where T : Object
 	{
-		return Host.comps.OfType<T>().ToArray();
+		return Host.live.OfType<T>().ToArray();
 	}
 	public static implicit operator bool(Object o)
 	{
@@ -51,7 +51,6 @@ public class Component : Object
 	internal override void Kill()
 	{
 		Host.Call(this, "OnDestroy");
-		Host.comps.Remove(this);
 		base.Kill();
 	}
 }
@@ -76,31 +75,31 @@ public class GameObject : Object
 	public readonly Transform transform;
 	public GameObject(string n = "New Game Object")
 	{
-		name = n;
-		transform = AddComponent<Transform>();
+		name = n; transform = AddComponent<Transform>();
 	}
 	public T AddComponent<T>() where T : Component, new()
 	{
-		T c = new T();
-		c.go = this;
-		Host.comps.Add(c);
+		T c = new T { go = this };
+		Host.live.Add(c);
 		Host.Call(c, "Awake");
 		return c;
 	}
 	public T GetComponent<T>() where T : Component
 	{
-		return Host.comps.OfType<T>().FirstOrDefault(c => c.go == this);
+		return Host.live.Find(c => c.go == this && c is T) as T;
 	}
 	public static GameObject Find(string n)
 	{
-		return Host.comps.Select(c => c.go).FirstOrDefault(g => g.name == n);
+		return Host.live.Select(c => c.go).FirstOrDefault(g => g.name == n);
 	}
 	internal override void Kill()
 	{
+		if (!this)
+			return;
 		foreach (Transform t in FindObjectsOfType<Transform>())
 			if (t.parent == transform)
 				t.go.Kill();
-		foreach (Component c in Host.comps.FindAll(c => c.go == this))
+		foreach (Component c in Host.live.FindAll(c => c.go == this))
 			c.Kill();
 		base.Kill();
 	}
@@ -118,7 +117,7 @@ public class MonoBehaviour : Component
 }
 public static class Host
 {
-	internal static List<Component> comps = new List<Component>();
+	internal static List<Component> live = new List<Component>();
 	internal static List<Object> kill = new List<Object>();
 	internal static string level;
 	static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
@@ -128,29 +127,28 @@ public static class Host
 	{
 		scenes[scene] = build;
 	}
-	public static void Begin(string scene, int w, int h, string data, string persistent)
+	public static void Begin(string scene, int w, int h, string data, string pdata)
 	{
-		comps.Clear(); kill.Clear();
-		Input.mousePosition = Vector3.zero;
-		Quitting = Input.held = Input.down = Input.up = false;
+		live.Clear(); kill.Clear();
+		Mouse(0f, 0f, false);
+		Quitting = Input.down = Input.up = false;
 		Time.timeScale = 1f; Time.time = 0f; Random.seed = 1;
 		Screen.Set(w, h, false);
 		Application.dataPath = data;
-		Application.persistentDataPath = persistent;
-		level = scene;
-		Load();
+		Application.persistentDataPath = pdata;
+		Load(scene);
 	}
 	public static void Frame()
 	{
 		Time.time += Time.deltaTime;
-		foreach (MonoBehaviour b in All())
+		foreach (MonoBehaviour b in All)
 			if (!b.started)
 			{
 				b.started = true;
 				b.StartCoroutine(Call(b, "Start") as IEnumerator);
 			}
 		Each("Update");
-		foreach (MonoBehaviour b in All())
+		foreach (MonoBehaviour b in All)
 		{
 			b.co.RemoveAll(e => !e.MoveNext());
 			b.co.AddRange(b.nu);
@@ -160,17 +158,18 @@ public static class Host
 		for (; kill.Count > 0; kill.RemoveAt(0))
 			kill[0].Kill();
 		if (level != null)
-			Load();
+			Load(level);
+		live.RemoveAll(c => c.dead);
 		if (Screen.pw > 0)
 			Screen.Set(Screen.pw, Screen.ph, Screen.pf);
 		Input.down = Input.up = false;
 	}
-	public static void Mouse(float x, float y, bool down)
+	public static void Mouse(float x, float y, bool d)
 	{
 		Input.mousePosition = new Vector3(x, y);
-		Input.down |= down && !Input.held;
-		Input.up |= !down && Input.held;
-		Input.held = down;
+		Input.down |= d && !Input.held;
+		Input.up |= !d && Input.held;
+		Input.held = d;
 	}
 	public static void Focus(bool f)
 	{
@@ -185,21 +184,17 @@ public static class Host
 		Each("OnApplicationQuit");
 		Quitting = true;
 	}
-	static void Load()
+	static void Load(string s)
 	{
-		string s = level;
 		level = null;
-		while (comps.Count > 0)
-			comps[0].go.Kill();
+		foreach (Component c in live.ToArray())
+			c.go.Kill();
 		scenes[s]();
 	}
-	static MonoBehaviour[] All()
-	{
-		return Object.FindObjectsOfType<MonoBehaviour>();
-	}
+	static MonoBehaviour[] All { get { return Object.FindObjectsOfType<MonoBehaviour>(); } }
 	static void Each(string n, params object[] a)
 	{
-		foreach (MonoBehaviour b in All())
+		foreach (MonoBehaviour b in All)
 			if (b.started && b.enabled)
 				Call(b, n, a);
 	}

@@ -1,6 +1,5 @@
-// Stand-in for Unity's UnityEngine (platform, assets).
+// Stand-in for Unity's UnityEngine (platform).
 using System.IO;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -20,7 +19,7 @@ public static class Screen
 		get { return full; }
 		set { SetResolution(value ? 1920 : ww, value ? 1080 : wh, value); }
 	}
-	public static Resolution currentResolution { get { return new Resolution(1920, 1080); } }
+	public static readonly Resolution currentResolution = new Resolution(1920, 1080);
 	public static Resolution[] resolutions { get { return new Resolution[] { new Resolution(800, 600), new Resolution(1024, 768), currentResolution }; } }
 	public static void SetResolution(int w, int h, bool f, int rate = 60)
 	{
@@ -29,8 +28,7 @@ public static class Screen
 	internal static void Set(int w, int h, bool f)
 	{
 		width = w; height = h; full = f; pw = 0;
-		ww = f ? ww : w;
-		wh = f ? wh : h;
+		ww = f ? ww : w; wh = f ? wh : h;
 	}
 }
 public static class Input
@@ -56,7 +54,7 @@ public class Camera : MonoBehaviour
 	public float orthographicSize = 5f;
 	float unit { get { return 2f * orthographicSize / Screen.height; } }
 	Vector3 half { get { return new Vector3(Screen.width, Screen.height) / 2f; } }
-	public static Camera main { get { return FindObjectsOfType<Camera>().FirstOrDefault(); } }
+	public static Camera main { get { return Host.live.Find(c => c is Camera) as Camera; } }
 	public Vector3 ScreenToWorldPoint(Vector3 p)
 	{
 		return transform.position + (p - half) * unit;
@@ -92,7 +90,7 @@ public class AsyncOperation
 		get { return allow; }
 		set
 		{
-			if (value && !allow)
+			if (value)
 				Application.LoadLevel(level);
 			allow = value;
 		}
@@ -100,16 +98,16 @@ public class AsyncOperation
 }
 public static class Resources
 {
-	public static Object Load(string path)
+	public static Object Load(string p)
 	{
-		return Load<TextAsset>(path);
+		return Load<TextAsset>(p);
 	}
-	public static T Load<T>(string path) where T : Object
+	public static T Load<T>(string p) where T : Object
 	{
-		string f = System.AppContext.BaseDirectory + "Resources/" + path + ".txt";
+		string f = System.AppContext.BaseDirectory + "Resources/" + p + ".txt";
 		Object o = typeof(T) == typeof(AudioClip) ? new AudioClip() : typeof(T) == typeof(Texture2D) ? new Texture2D(4, 4) : File.Exists(f) ? new TextAsset { text = File.ReadAllText(f) } : (Object)null;
 		if (o)
-			o.name = path;
+			o.name = p;
 		return o as T;
 	}
 	public static void UnloadAsset(Object o)
@@ -130,8 +128,7 @@ public class Texture2D : Texture
 	byte[] data;
 	public Texture2D(int w, int h)
 	{
-		width = w; height = h;
-		pixels = new Color[w * h];
+		width = w; height = h; pixels = new Color[w * h];
 	}
 	public Color[] GetPixels()
 	{
@@ -171,7 +168,7 @@ public class AudioSource : MonoBehaviour
 	float t;
 	public void Play()
 	{
-		isPlaying = true; paused = false; t = 0f;
+		isPlaying = true; t = 0f;
 	}
 	public void Stop()
 	{

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine (values, math).
+// Stand-in for Unity's UnityEngine (values).
 using System;
 
 namespace UnityEngine
@@ -84,19 +84,19 @@ public static class Mathf
 	public const float PI = MathF.PI;
 	public static int Max(int a, int b)
 	{
-		return Math.Max(a, b);
+		return a > b ? a : b;
 	}
 	public static float Max(float a, float b)
 	{
-		return Math.Max(a, b);
+		return a > b ? a : b;
 	}
 	public static int Min(int a, int b)
 	{
-		return Math.Min(a, b);
+		return a < b ? a : b;
 	}
 	public static float Min(float a, float b)
 	{
-		return Math.Min(a, b);
+		return a < b ? a : b;
 	}
 	public static int Abs(int v)
 	{
@@ -120,7 +120,7 @@ public static class Mathf
 	}
 	public static int FloorToInt(float f)
 	{
-		return (int)Math.Floor(f);
+		return (int)Floor(f);
 	}
 	public static int RoundToInt(float f)
 	{
