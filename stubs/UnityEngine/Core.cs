@@ -132,7 +132,7 @@ public static class Host
 		live.Clear(); kill.Clear();
 		Mouse(0f, 0f, false);
 		Quitting = Input.down = Input.up = false;
-		Time.timeScale = 1f; Time.time = 0f; Random.seed = 1;
+		Time.timeScale = 1f; Random.seed = 1;
 		Screen.Set(w, h, false);
 		Application.dataPath = data;
 		Application.persistentDataPath = pdata;
@@ -140,7 +140,6 @@ public static class Host
 	}
 	public static void Frame()
 	{
-		Time.time += Time.deltaTime;
 		foreach (MonoBehaviour b in All)
 			if (!b.started)
 			{

@@ -5,7 +5,7 @@ namespace UnityEngine
 {
 public static class Time
 {
-	public static float timeScale = 1f, time;
+	public static float timeScale = 1f;
 	public static float deltaTime { get { return (1f / 60f) * timeScale; } }
 }
 public static class Screen
@@ -50,7 +50,6 @@ public static class Input
 }
 public class Camera : MonoBehaviour
 {
-	public bool orthographic = true;
 	public float orthographicSize = 5f;
 	float unit { get { return 2f * orthographicSize / Screen.height; } }
 	Vector3 half { get { return new Vector3(Screen.width, Screen.height) / 2f; } }
@@ -98,10 +97,6 @@ public class AsyncOperation
 }
 public static class Resources
 {
-	public static Object Load(string p)
-	{
-		return Load<TextAsset>(p);
-	}
 	public static T Load<T>(string p) where T : Object
 	{
 		string f = System.AppContext.BaseDirectory + "Resources/" + p + ".txt";

@@ -8,7 +8,6 @@ public struct Vector3
 	public static readonly Vector3 zero = new Vector3(), one = new Vector3(1f, 1f, 1f);
 	public float x, y, z;
 	public float magnitude { get { return Mathf.Sqrt(x * x + y * y + z * z); } }
-	public Vector3 normalized { get { return magnitude > 1e-5f ? this / magnitude : zero; } }
 	public Vector3(float a, float b, float c = 0f)
 	{
 		x = a; y = b; z = c;
@@ -49,14 +48,6 @@ public struct Vector3
 	{
 		return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 	}
-	public static float Distance(Vector3 a, Vector3 b)
-	{
-		return (a - b).magnitude;
-	}
-	public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
-	{
-		return a + (b - a) * Mathf.Clamp01(t);
-	}
 	public override string ToString()
 	{
 		return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z);
@@ -64,12 +55,7 @@ public struct Vector3
 }
 public struct Color
 {
-	public static readonly Color white = new Color(1f, 1f, 1f, 1f);
 	public float r, g, b, a;
-	public Color(float cr, float cg, float cb, float ca)
-	{
-		r = cr; g = cg; b = cb; a = ca;
-	}
 }
 public struct Resolution
 {
@@ -81,7 +67,6 @@ public struct Resolution
 }
 public static class Mathf
 {
-	public const float PI = MathF.PI;
 	public static int Max(int a, int b)
 	{
 		return a > b ? a : b;
@@ -110,33 +95,13 @@ public static class Mathf
 	{
 		return v < a ? a : v > b ? b : v;
 	}
-	public static float Clamp01(float v)
-	{
-		return Clamp(v, 0f, 1f);
-	}
 	public static float Floor(float f)
 	{
 		return MathF.Floor(f);
 	}
-	public static int FloorToInt(float f)
-	{
-		return (int)Floor(f);
-	}
-	public static int RoundToInt(float f)
-	{
-		return (int)Math.Round(f);
-	}
 	public static float Sqrt(float f)
 	{
 		return MathF.Sqrt(f);
-	}
-	public static float Sin(float f)
-	{
-		return MathF.Sin(f);
-	}
-	public static float Lerp(float a, float b, float t)
-	{
-		return a + (b - a) * Clamp01(t);
 	}
 }
 public static class Random
@@ -151,10 +116,6 @@ public static class Random
 	public static int Range(int a, int b)
 	{
 		return r.Next(a, b);
-	}
-	public static float Range(float a, float b)
-	{
-		return a + (float)r.NextDouble() * (b - a);
 	}
 }
 }
