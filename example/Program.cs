@@ -15,6 +15,7 @@ public static class Program
 
 	static void LoaderScene()
 	{
+		new GameObject("Main Camera").AddComponent<Camera>();
 		new GameObject("Loader").AddComponent<Loader>();
 	}
 

@@ -150,8 +150,10 @@ public partial class GameController : MonoBehaviour
         // SM.GC must be set before the sprite manager loads its definitions.
         SM.LoadSpriteDefs();
 
-        matSpriteAction = matSpriteBG = matSprite;
-        matPixelSnapAction = matPixelSnapBG = matPixelSnap;
+        matSpriteBG = matSprite;
+        matSpriteAction = new Material(matSprite);
+        matPixelSnapBG = matPixelSnap;
+        matPixelSnapAction = new Material(matPixelSnap);
         matSpriteBG.renderQueue = matPixelSnap.renderQueue = 2000;
         matSpriteAction.renderQueue = matPixelSnapAction.renderQueue = 3000;
         DefaultMaterial = matSpriteBG;
@@ -513,7 +515,6 @@ public partial class GameController : MonoBehaviour
     {
         if (phase == 0)
         {
-            alMM = SM.CreateAlbum(1);
             phase++;
         }
         else if (phase == 1)

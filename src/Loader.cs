@@ -14,7 +14,6 @@ public class Loader : MonoBehaviour
     Texture2D tex = null;
     void Start()
     {
-        Application.LoadLevel("Game");
     }
     void Update()
     {

@@ -149,6 +149,11 @@ public class Material : Object
 	{
 		name = n;
 	}
+	public Material(Material source)
+	{
+		name = source.name;
+		renderQueue = source.renderQueue;
+	}
 }
 public class AudioClip : Object
 {
