@@ -24,9 +24,9 @@ public class Level
 	}
 	private void StandardInit()
 	{
-		// There are seven flower kinds, and none is included by default.
-		IncludeFlowers = new bool[7];
-		for (int i = 0; i < 7; i++)
+		// No flower kind is included by default.
+		IncludeFlowers = new bool[GameController.REGULARFLOWERS];
+		for (int i = 0; i < GameController.REGULARFLOWERS; i++)
 			IncludeFlowers[i] = false;
 		// These are the default star thresholds, in ascending order, and the default move limit.
 		StarScore[0] = 30000; StarScore[1] = 45000; StarScore[2] = 60000;
