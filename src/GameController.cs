@@ -504,7 +504,6 @@ public partial class GameController : MonoBehaviour
             if (ql != null)
             {
                 Destroy(ql);
-                ql = null;
             }
             gs = GS.GS_SPLASH;
             phase = 0;
@@ -843,7 +842,6 @@ public partial class GameController : MonoBehaviour
             SM.DestroySprite(dspMMBG);
         dspMMBG = null;
         alMM.Clear();
-        dspMMBG = null;
         dgbMMBtnPlay.Free();
         dgbMMBtnPlay = null;
         dspMMBtnSettings = null;
