@@ -28,7 +28,7 @@ public partial class GameController : MonoBehaviour
 			dspPopUpMusicOff.Disable();
 		if (sfxon)
 			dspPopUpSoundOff.Disable();
-		dgbPopUpBtnHTP = CreateGameButton("PopUpLblHTP", "ButtonGreen", alPopUp, dspPopUpBG.transform, new Vector3(0, 0));
+		dgbPopUpBtnHTP = CreateGameButton("PopUpLblHTP", "ButtonGreen", alPopUp, dspPopUpBG.transform, Vector3.zero);
 		dgbPopUpBtnExitGame = CreateGameButton("PopUpLblExit", "ButtonGreen", alPopUp, dspPopUpBG.transform, new Vector3(0, -180) * HILOMULT);
 	}
 	void FreePopUpMMSettings()

@@ -232,7 +232,7 @@ public partial class GameController : MonoBehaviour
 
         POPUPSHOWLIST.Add(new DKSprite.MSWP(new Vector3(0, 50) * HILOMULT, 0.2f));
         POPUPSHOWLIST.Add(new DKSprite.MSWP(new Vector3(0, -10) * HILOMULT, BTNJUMPPARTDUR));
-        POPUPSHOWLIST.Add(new DKSprite.MSWP(new Vector3(0, 0) * HILOMULT, BTNJUMPPARTDUR));
+        POPUPSHOWLIST.Add(new DKSprite.MSWP(Vector3.zero, BTNJUMPPARTDUR));
 
         // The first step of the hide animation reuses GARDENTIME as a Y offset before the popup
         // slides to POPUPPOSBELOW.
@@ -247,7 +247,7 @@ public partial class GameController : MonoBehaviour
         POPUPHIDELISTWFB.Add(new DKSprite.MSWP(POPUPPOSBELOW, 0.2f));
 
         MSGSHOWLIST.Add(new DKSprite.MSWP(new Vector3(0, -50) * HILOMULT, 0.2f));
-        MSGSHOWLIST.Add(new DKSprite.MSWP(new Vector3(0, 0), BTNJUMPPARTDUR));
+        MSGSHOWLIST.Add(new DKSprite.MSWP(Vector3.zero, BTNJUMPPARTDUR));
 
         MSGHIDELIST.Add(new DKSprite.MSWP(new Vector3(0, -50) * HILOMULT, BTNJUMPPARTDUR));
         MSGHIDELIST.Add(new DKSprite.MSWP(MSGPOSABOVE, 0.2f));
@@ -817,7 +817,7 @@ public partial class GameController : MonoBehaviour
         dspMMBG = SM.CreateSprite("bg/MMBG", alBG, null, 1024, 1024);
         dspMMBG.gameObject.name = "spMMBG";
         dspMMBG.SetMasterScale(SCALEONE * HILOMULT);
-        dgbMMBtnPlay = CreateGameButton("PopUpBtnPlay", "ButtonGreen", alMM, null, new Vector3(0, 0) * HILOMULT);
+        dgbMMBtnPlay = CreateGameButton("PopUpBtnPlay", "ButtonGreen", alMM, null, Vector3.zero);
         dgbMMBtnPlay.SetScale(BREATHINGSMALLSCALE);
         dgbMMBtnPlay.Disable();
         dspMMBtnSettings = SM.CreateSpriteFromAtlas("MMBtnSettings", alMM, AnchorBL.transform);
